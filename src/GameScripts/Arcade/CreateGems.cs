@@ -134,7 +134,7 @@ public class CreateGems : MonoBehaviour{
 		initialized = true;
 		
 		ScoreScript.points = 0;
-		ScoreScript.posted = false;
+		GUIScores.posted = false;
 		
 		gemrange = 8 + GUISettingss.selectionLevel;
 
