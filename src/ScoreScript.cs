@@ -1,0 +1,4 @@
+public class ScoreScript {
+	[System.NonSerialized]
+	public static int points = 0;
+}
