@@ -61,12 +61,16 @@ namespace UnityEngine
 
 		public static int SelectionGrid(Rect position, int selected, string[] texts, int xCount)
 		{
-			return Record("SelectionGrid", string.Join(" | ", texts), null, selected) ? int.Parse(actValue ?? "0") : selected;
+			bool hit = Record("SelectionGrid", string.Join(" | ", texts), null, selected >= 0 && selected < texts.Length ? "selected" : null);
+			return hit ? (int.TryParse(actValue, out int item) ? item : 0) : selected;
 		}
 
 		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue)
 		{
-			return Record("Slider", null, null, value) ? System.Math.Clamp(float.Parse(actValue, CultureInfo.InvariantCulture), leftValue, rightValue) : value;
+			float chosen = value;
+			if (Record("Slider", null, null, value))
+				float.TryParse(actValue, CultureInfo.InvariantCulture, out chosen);
+			return System.Math.Clamp(chosen, leftValue, rightValue);
 		}
 
 		public static string TextField(Rect position, string text) => Record("TextField", null, null, text) ? actValue ?? "" : text;

@@ -30,7 +30,11 @@ namespace UnityEngine
 		public static void Register(string scene, Action build) => scenes[scene] = build;
 
 		// Takes the objects made so far out of the scene, as the prefabs of a project are.
-		public static void Prefabs() => objects.Clear();
+		public static void Prefabs()
+		{
+			objects.Clear();
+			routines.Clear();
+		}
 
 		public static void Mouse(GameObject target, string message) => mouse.Add((target, message));
 
@@ -107,15 +111,16 @@ namespace UnityEngine
 			}
 		}
 
+		// Newest objects first, as Unity's player tends to call them.
 		private static MonoBehaviour[] Behaviours()
 		{
-			return objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.enabled).ToArray();
+			return Enumerable.Reverse(objects).Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.enabled).ToArray();
 		}
 
 		private static void Send(MonoBehaviour b, string message)
 		{
 			MethodInfo m = b.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-			if (m == null || !b.gameObject)
+			if (m == null || !b.gameObject || !b.gameObject.activeInHierarchy || !b.enabled)
 				return;
 			try
 			{
