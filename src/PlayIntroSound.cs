@@ -13,17 +13,17 @@ public class PlayIntroSound : MonoBehaviour {
 	IEnumerator Start() {
 		mobile = (Application.platform == RuntimePlatform.Android) || (Application.platform == RuntimePlatform.IPhonePlayer);
 		
-		Analytiks.totalsessions = PlayerPrefs.GetInt("TotalSessions", Analytiks.totalsessions);
-		GUISettingss.volumeFX = PlayerPrefs.GetFloat("VolumeFX", GUISettingss.volumeFX);
-		GUISettingss.volumeBG = PlayerPrefs.GetFloat("VolumeBG", GUISettingss.volumeBG);
-		GUISettingss.selectionLevel = PlayerPrefs.GetInt("Level", GUISettingss.selectionLevel);
-		GUISettingss.selectionFondo = PlayerPrefs.GetInt("Fondo", GUISettingss.selectionFondo);
-		GUISettingss.showInstructions = PlayerPrefs.GetInt("ShowInstructions", GUISettingss.showInstructions ? 1 : 0) == 1;
-		GUISettingss.relaxMode = PlayerPrefs.GetInt("RelaxMode", GUISettingss.relaxMode ? 1 : 0) == 1;
-		GUISettingss.glowfx = PlayerPrefs.GetInt("Glow", GUISettingss.glowfx ? 1 : 0) == 1;
-		GUISettingss.netbook = PlayerPrefs.GetInt("Netbook", GUISettingss.netbook ? 1 : 0) == 1;
-		GUISettingss.defaultLanguage = PlayerPrefs.GetInt("Language", GUISettingss.defaultLanguage);
-		GUISettingss.langsVersions = PlayerPrefs.GetString("LangVersions", GUISettingss.langsVersions);
+		Analytiks.totalsessions = PlayerPrefs.GetInt("TotalSessions", 0);
+		GUISettingss.volumeFX = PlayerPrefs.GetFloat("VolumeFX", 1);
+		GUISettingss.volumeBG = PlayerPrefs.GetFloat("VolumeBG", 0.5f);
+		GUISettingss.selectionLevel = PlayerPrefs.GetInt("Level", 0);
+		GUISettingss.selectionFondo = PlayerPrefs.GetInt("Fondo", 0);
+		GUISettingss.showInstructions = PlayerPrefs.GetInt("ShowInstructions", 1) == 1;
+		GUISettingss.relaxMode = PlayerPrefs.GetInt("RelaxMode", 0) == 1;
+		GUISettingss.glowfx = PlayerPrefs.GetInt("Glow", 0) == 1;
+		GUISettingss.netbook = PlayerPrefs.GetInt("Netbook", 0) == 1;
+		GUISettingss.defaultLanguage = PlayerPrefs.GetInt("Language", 0);
+		GUISettingss.langsVersions = PlayerPrefs.GetString("LangVersions", string.Empty);
 		GUISettingss.username = PlayerPrefs.GetString("Username", "Username");
 		
 		GetComponent<AudioSource>().volume = GUISettingss.volumeBG;
