@@ -158,7 +158,7 @@ public class GUIScores : MonoBehaviour
 					words = lines[everyscore].Split(" " [0]);
 					numberlist = numberlist+"\n\n"+words[0];
 					playerlist = playerlist+"\n\n"+lines[everyscore].Substring(words[0].Length,lines[everyscore].Length-words[words.Length-1].Length-words[0].Length);
-					playerlist = playerlist.Substring(0,playerlist.Length-words[0].Length);
+					playerlist = playerlist.Substring(0,playerlist.Length-1);
 					scorelist = scorelist+"\n\n"+String.Format("{0:n0}",int.Parse(words[words.Length-1]));
 				}
 				numberlist = numberlist.Substring(1);
