@@ -8,6 +8,15 @@ using Xunit;
 static class Play
 {
 	public static string prefs;
+	static string proxy;
+
+	// The scores and downloads sites' stand-in, on a free port, for the next start.
+	public static ScoresSite Site()
+	{
+		ScoresSite site = ScoresSite.Start(0, Path.Combine(AppContext.BaseDirectory, "site.txt"));
+		proxy = "http://127.0.0.1:" + site.port;
+		return site;
+	}
 
 	public static void Start(params string[] options) => StartWith(new string[0], options);
 
@@ -20,6 +29,8 @@ static class Play
 		GUIScores.selectionList = 0;
 		PlayIntroSound.publmayorversion = PlayIntroSound.mayorversion;
 		Application.platform = RuntimePlatform.LinuxPlayer;
+		Environment.SetEnvironmentVariable("http_proxy", proxy);
+		proxy = null;
 		prefs = Path.GetTempFileName();
 		File.WriteAllLines(prefs, preferences);
 		Host.Start(new[] { "--seed", "7", "--screen", "1024x768", "--prefs", prefs }.Concat(options).ToArray());
