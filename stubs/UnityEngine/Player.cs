@@ -45,7 +45,7 @@ namespace UnityEngine
 			frame++;
 			Time.time += Time.deltaTime;
 			foreach (MonoBehaviour b in Behaviours())
-				if (!b.started)
+				if (!b.started && b.gameObject.activeInHierarchy && b.enabled)
 				{
 					b.started = true;
 					Send(b, "Start");
