@@ -20,7 +20,7 @@ public class LanguageManager {
 		foreach (string line in file.text.Split('\n')) {
 			int equals = line.IndexOf('=');
 			if (equals > 0)
-				loaded[line.Substring(0, equals)] = line.Substring(equals + 1).TrimEnd('\r').Replace("\\n", "\n");
+				loaded[line.Substring(0, equals)] = line.Substring(equals + 1).TrimEnd('\r');
 		}
 		texts = loaded;
 		loadedLang = lang;
