@@ -56,7 +56,7 @@ public static class Host
 				case "key": Input.keys.Add(words[1]); break;
 				case "swipe": Input.touches = new[] { new Touch { phase = TouchPhase.Moved, deltaPosition = new Vector2(0, float.Parse(words[1], CultureInfo.InvariantCulture)) } }; break;
 				case "wait": Player.Run(float.Parse(words[1], CultureInfo.InvariantCulture)); return "";
-				case "quit": Application.Quit(); return "";
+				case "quit": Application.Quit(); break;
 				default: return "Commands: show, press N [VALUE], drag X Y left|right|up|down, key NAME, swipe DY, wait SECONDS, quit.\n";
 			}
 		}

@@ -12,6 +12,7 @@ public class GUINavegation : MonoBehaviour
 	public float maxwidth;
 	public float maxheight;
 	public string gamebuttontitle;
+	private bool quitting;
 	
 	public virtual void Start()
 	{
@@ -84,6 +85,10 @@ public class GUINavegation : MonoBehaviour
 	}
 	public virtual void OnApplicationQuit()
 	{
+		if (quitting) {
+			return;
+		}
+		quitting = true;
 		Application.CancelQuit();
 		StartCoroutine(Analytiks.LogEvent("Quit Game"));
 		SavePrefs(true);

@@ -14,17 +14,18 @@ namespace UnityEngine
 		public static string loadedLevelName = "";
 		private static bool quitting;
 		private static bool cancelled;
+		internal static bool askedAgain;
 
 		public static void LoadLevel(string name) => Player.Load(name);
 		public static void OpenURL(string url) => Debug.Log("Open URL: " + url);
 		public static void CancelQuit() => cancelled = true;
 
-		// Sends OnApplicationQuit once; a Quit called during it ends the program.
+		// Sends OnApplicationQuit; a Quit called during it is asked for again at the end of the frame.
 		public static void Quit()
 		{
 			if (quitting)
 			{
-				Player.quit = true;
+				askedAgain = true;
 				return;
 			}
 			quitting = true;

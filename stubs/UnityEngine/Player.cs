@@ -151,6 +151,11 @@ namespace UnityEngine
 				nextLevel = null;
 				scenes[Application.loadedLevelName]();
 			}
+			if (Application.askedAgain)
+			{
+				Application.askedAgain = false;
+				Application.Quit();
+			}
 		}
 
 		private static void Remove(GameObject g)
