@@ -141,6 +141,7 @@ public class GameTests
 		Play.Do("wait 0.1");
 		Assert.Equal(2, LifeScript.lives);
 		Assert.True(Play.Shows("Game Blocked") && Play.Cleared(gem));
+		Assert.Equal(0, ScoreScript.points);
 		Play.Do("wait 3");
 		Assert.True(Play.Gem(0, 0).active);
 		Assert.False(Play.Shows("Game Blocked"));

@@ -878,7 +878,8 @@ public class CreateGems : MonoBehaviour{
 					        deactcounter++;
 					        if (deactcounter > ((gemFiles)*gemColumns))
 					        {
-					        	ScoreScript.points += 50 + (GUISettingss.selectionLevel * 50);
+					        	if (!lifehit)
+					        		ScoreScript.points += 50 + (GUISettingss.selectionLevel * 50);
 					        	if ((NumsArray[xchange, zchange] < 10) && (NumsArray[xchange, zchange] >= 0) 
 					        		&& !(Sounds[NumsArray[xchange, zchange]] as GameObject).GetComponent<AudioSource>().isPlaying && (!lifehit))
 					        	{
