@@ -12,26 +12,23 @@ namespace UnityEngine
 	{
 		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
 		public static string loadedLevelName = "";
-		private static bool quitting;
+		private static bool asked;
 		private static bool cancelled;
-		internal static bool askedAgain;
 
 		public static void LoadLevel(string name) => Player.Load(name);
 		public static void OpenURL(string url) => Debug.Log("Open URL: " + url);
 		public static void CancelQuit() => cancelled = true;
 
-		// Sends OnApplicationQuit; a Quit called during it is asked for again at the end of the frame.
-		public static void Quit()
+		public static void Quit() => asked = true;
+
+		// At the end of the frame: sends OnApplicationQuit for the Quit asked for; a Quit asked for during it waits for the next frame.
+		internal static void EndFrame()
 		{
-			if (quitting)
-			{
-				askedAgain = true;
+			if (!asked)
 				return;
-			}
-			quitting = true;
+			asked = false;
 			cancelled = false;
 			Player.SendAll("OnApplicationQuit");
-			quitting = false;
 			Player.quit |= !cancelled;
 		}
 	}

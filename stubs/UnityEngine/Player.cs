@@ -151,11 +151,7 @@ namespace UnityEngine
 				nextLevel = null;
 				scenes[Application.loadedLevelName]();
 			}
-			if (Application.askedAgain)
-			{
-				Application.askedAgain = false;
-				Application.Quit();
-			}
+			Application.EndFrame();
 		}
 
 		private static void Remove(GameObject g)
