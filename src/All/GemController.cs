@@ -1,4 +1,3 @@
-using System;
 [System.Serializable]
 public class GemController : UnityEngine.MonoBehaviour
 {
@@ -22,7 +21,7 @@ public class GemController : UnityEngine.MonoBehaviour
     private float rotz;
     private int tempColor;
     private int[,] TempNumsArray;
-    private CreateGems tempType;
+    private CreateGems createGems;
     private int zfixed;
     public bool debbug;
     private int randomizedPower = 30;
@@ -31,23 +30,23 @@ public class GemController : UnityEngine.MonoBehaviour
     public virtual void Start()
     {
         this.assignedTag = string.Empty;
-        this.tempType = ((CreateGems)UnityEngine.GameObject.FindGameObjectWithTag("MainCamera").GetComponent("CreateGems"));
-        int num = UnityEngine.Random.Range(0, (int)this.randomizedPower);
+        this.createGems = (CreateGems)UnityEngine.GameObject.FindGameObjectWithTag("MainCamera").GetComponent("CreateGems");
+        int roll = UnityEngine.Random.Range(0, this.randomizedPower);
         this.rotx = UnityEngine.Random.Range(-50, 50);
         this.roty = UnityEngine.Random.Range(-50, 50);
         this.rotz = UnityEngine.Random.Range(-50, 50);
         this.rotspeed = 0.5f;
-        this.myx = (int)(((float)(int)this.transform.position.x) / 3);
-        this.myy = (int)(((float)(int)this.transform.position.z) / 3);
+        this.myx = (int)this.transform.position.x / 3;
+        this.myy = (int)this.transform.position.z / 3;
         this.zfixed = 50;
         this.drop = false;
         this.dragged = false;
         this.clickable = true;
-        if (num == 1)
+        if (roll == 1)
             this.gameObject.tag = "Multicolor";
-        else if (num == 2)
+        else if (roll == 2)
             this.gameObject.tag = "MorphGem";
-        else if (num == 3)
+        else if (roll == 3)
             this.gameObject.tag = "Overkill";
     }
 
@@ -69,8 +68,8 @@ public class GemController : UnityEngine.MonoBehaviour
         if (CreateGems.resting && this.clickable)
         {
             this.rotspeed = 0;
-            CreateGems.initialx = ((int)this.transform.position.x);
-            CreateGems.initialz = ((int)this.transform.position.z);
+            CreateGems.initialx = (int)this.transform.position.x;
+            CreateGems.initialz = (int)this.transform.position.z;
             this.dragged = true;
         }
     }
@@ -329,42 +328,38 @@ public class GemController : UnityEngine.MonoBehaviour
     public virtual void Update()
     {
         if (this.debug)
-            UnityEngine.MonoBehaviour.print(CreateGems.NumsArray[this.myx, this.myy]);
+            print(CreateGems.NumsArray[this.myx, this.myy]);
         if (CreateGems.dragx == this.myx && CreateGems.dragy == this.myy)
         {
-            this.myx = (int)(((float)(int)this.transform.position.x) / 3);
-            this.myy = (int)(((float)(int)this.transform.position.z) / 3);
+            this.myx = (int)this.transform.position.x / 3;
+            this.myy = (int)this.transform.position.z / 3;
             CreateGems.dragx = -1;
             CreateGems.dragy = -1;
         }
 
         if (this.gameObject.tag == "Brick")
-            this.transform.Rotate(((float)this.rotx) * UnityEngine.Time.deltaTime * this.rotspeed, ((float)0), ((float)0));
+            this.transform.Rotate(this.rotx * UnityEngine.Time.deltaTime * this.rotspeed, 0, 0);
         else
-            this.transform.Rotate(((float)this.rotx) * UnityEngine.Time.deltaTime * this.rotspeed, ((float)this.roty) * UnityEngine.Time.deltaTime * this.rotspeed, ((float)this.rotz) * UnityEngine.Time.deltaTime * this.rotspeed);
-        UnityEngine.GameObject gameObject;
+            this.transform.Rotate(this.rotx * UnityEngine.Time.deltaTime * this.rotspeed, this.roty * UnityEngine.Time.deltaTime * this.rotspeed, this.rotz * UnityEngine.Time.deltaTime * this.rotspeed);
         if (this.myy > 0 && this.myy < CreateGems.gemFiles * 2 && !CreateGems.GemsArray[this.myx, this.myy - 1].active && !this.drop)
         {
-            this.zfixed = (int)(this.transform.position.z);
+            this.zfixed = (int)this.transform.position.z;
             this.drop = true;
             this.mytime = 0;
             this.myy--;
-            gameObject = CreateGems.GemsArray[this.myx, this.myy];
+            UnityEngine.GameObject below = CreateGems.GemsArray[this.myx, this.myy];
             CreateGems.GemsArray[this.myx, this.myy] = this.gameObject;
-            CreateGems.GemsArray[this.myx, this.myy + 1] = gameObject;
+            CreateGems.GemsArray[this.myx, this.myy + 1] = below;
             CreateGems.moving = true;
         }
 
         this.mytime = this.mytime + UnityEngine.Time.deltaTime * 5f;
-        float num;
-        float num53;
         if (this.drop)
         {
-            num53 = UnityEngine.Mathf.Lerp(((float)this.zfixed), ((float)this.zfixed - 3), this.mytime);
-            SetPositionZ(this.transform, num53);
+            SetPositionZ(this.transform, UnityEngine.Mathf.Lerp(this.zfixed, this.zfixed - 3, this.mytime));
         }
 
-        if (!(this.transform.position.z > ((float)this.zfixed - 3)) && this.drop)
+        if (this.transform.position.z <= this.zfixed - 3 && this.drop)
         {
             this.drop = false;
             this.zfixed = 50;
@@ -378,32 +373,32 @@ public class GemController : UnityEngine.MonoBehaviour
             if (this.assignedTag != "MorphGem")
             {
                 ((UnityEngine.MeshFilter)this.gameObject.GetComponent(typeof(UnityEngine.MeshFilter))).mesh = ((UnityEngine.MeshFilter)this.g0[11].GetComponent(typeof(UnityEngine.MeshFilter))).mesh;
-                this.transform.localScale = new UnityEngine.Vector3(((float)2), ((float)2), ((float)2));
+                this.transform.localScale = new UnityEngine.Vector3(2, 2, 2);
                 this.assignedTag = "MorphGem";
             }
 
             if (UnityEngine.Time.time > this.nextGem)
             {
-                this.rand = UnityEngine.Random.Range(0, (int)(GUISettingss.selectionLevel + 8));
-                this.GetComponent<UnityEngine.Renderer>().material.color = (this.tempType.GemsCopy[this.rand] as UnityEngine.GameObject).GetComponent<UnityEngine.Renderer>().material.color;
+                this.rand = UnityEngine.Random.Range(0, GUISettingss.selectionLevel + 8);
+                this.GetComponent<UnityEngine.Renderer>().material.color = (this.createGems.GemsCopy[this.rand] as UnityEngine.GameObject).GetComponent<UnityEngine.Renderer>().material.color;
                 this.ChangeParticles(this.rand);
                 this.nextGem = UnityEngine.Time.time + this.gemRate;
             }
 
-            num = UnityEngine.Time.time * 0.5f;
-            num -= UnityEngine.Mathf.Floor(num);
-            num53 = UnityEngine.Mathf.Sin(num * 2 * 3.1415927f);
-            this.transform.localScale = new UnityEngine.Vector3(((float)2), ((float)2), ((float)2)) * ((num53 + 1) * 0.1f + 0.9f);
+            float t = UnityEngine.Time.time * 0.5f;
+            t -= UnityEngine.Mathf.Floor(t);
+            float wave = UnityEngine.Mathf.Sin(t * 2 * UnityEngine.Mathf.PI);
+            this.transform.localScale = new UnityEngine.Vector3(2, 2, 2) * ((wave + 1) * 0.1f + 0.9f);
         }
 
         if (this.gameObject.tag == "Brick")
         {
             if (this.assignedTag != "Brick")
             {
-                this.transform.localRotation = new UnityEngine.Quaternion(((float)0), ((float)0), ((float)0), ((float)0));
+                this.transform.localRotation = new UnityEngine.Quaternion(0, 0, 0, 0);
                 CreateGems.NumsArray[this.myx, this.myy] = 14;
                 this.MorphGem(14);
-                this.transform.localScale = new UnityEngine.Vector3(((float)2), ((float)2), ((float)2));
+                this.transform.localScale = new UnityEngine.Vector3(2, 2, 2);
                 this.assignedTag = "Brick";
             }
         }
@@ -428,7 +423,7 @@ public class GemController : UnityEngine.MonoBehaviour
         if (this.gameObject.tag == "QuadBomb" && this.assignedTag != "QuadBomb")
         {
             this.MorphGem(12);
-            this.transform.localScale = new UnityEngine.Vector3(((float)2), ((float)2), ((float)2));
+            this.transform.localScale = new UnityEngine.Vector3(2, 2, 2);
             this.assignedTag = "QuadBomb";
         }
 
@@ -443,12 +438,11 @@ public class GemController : UnityEngine.MonoBehaviour
     {
         if (this.transform.childCount > 0)
             UnityEngine.Object.Destroy(this.transform.Find("Diamond FX").gameObject);
-        UnityEngine.GameObject particles = null;
-        particles = UnityEngine.Object.Instantiate<UnityEngine.GameObject>((this.tempType.GemsCopy[tnum] as UnityEngine.GameObject).transform.Find("Diamond FX").gameObject, this.transform.position, this.transform.rotation);
+        UnityEngine.GameObject particles = UnityEngine.Object.Instantiate<UnityEngine.GameObject>((this.createGems.GemsCopy[tnum] as UnityEngine.GameObject).transform.Find("Diamond FX").gameObject, this.transform.position, this.transform.rotation);
         if (particles)
             particles.transform.parent = this.transform;
         particles.name = "Diamond FX";
-        ((UnityEngine.Light)this.gameObject.GetComponent(typeof(UnityEngine.Light))).color = ((UnityEngine.Light)(this.tempType.GemsCopy[tnum] as UnityEngine.GameObject).GetComponent(typeof(UnityEngine.Light))).color;
+        ((UnityEngine.Light)this.gameObject.GetComponent(typeof(UnityEngine.Light))).color = ((UnityEngine.Light)(this.createGems.GemsCopy[tnum] as UnityEngine.GameObject).GetComponent(typeof(UnityEngine.Light))).color;
     }
 
     public virtual void MorphGem(int num)
@@ -456,6 +450,6 @@ public class GemController : UnityEngine.MonoBehaviour
         if (this.gameObject.tag != "MorphGem")
             ((UnityEngine.MeshFilter)this.gameObject.GetComponent(typeof(UnityEngine.MeshFilter))).mesh = ((UnityEngine.MeshFilter)this.g0[num].GetComponent(typeof(UnityEngine.MeshFilter))).mesh;
         if (this.gameObject.tag != "QuadBomb")
-            this.GetComponent<UnityEngine.Renderer>().material.color = ((UnityEngine.MeshRenderer)this.g0[num].GetComponent(typeof(UnityEngine.MeshRenderer))).GetComponent<UnityEngine.Renderer>().material.color;
+            this.GetComponent<UnityEngine.Renderer>().material.color = this.g0[num].GetComponent<UnityEngine.Renderer>().material.color;
     }
 }
