@@ -1,9 +1,7 @@
 using UnityEngine;
 using System;
-using System.Runtime.CompilerServices;
 using System.Collections.Generic;
 using System.Collections;
-using System.Security.Cryptography;
 
 [Serializable]
 public class GUIScores : MonoBehaviour
@@ -57,8 +55,6 @@ public class GUIScores : MonoBehaviour
 		numberlist = string.Empty;
 		playerlist = string.Empty;
 		scorelist = string.Empty;
-	}
-	static GUIScores() {
 	}
 	public virtual void Start()
 	{
@@ -141,13 +137,12 @@ public class GUIScores : MonoBehaviour
 		}
 		else {
 			puntajes = hs_get.text;
-			lines = puntajes.Split("\n" [0]);
+			lines = puntajes.Split('\n');
 			linecount = lines.Length-1;
-			words = lines[linecount-1].Split(" " [0]);
-			int limit = words.Length-1;
-			lastscore = int.Parse(words[limit]);
+			words = lines[linecount-1].Split(' ');
+			lastscore = int.Parse(words[words.Length-1]);
 			if (lines.Length > 9) {
-				secondscore = int.Parse(lines[9].Split(" " [0])[lines[9].Split(" " [0]).Length-1]);
+				secondscore = int.Parse(lines[9].Split(' ')[lines[9].Split(' ').Length-1]);
 			}
 			if (lines.Length > 1) {
 				errormsg = string.Empty;
@@ -155,7 +150,7 @@ public class GUIScores : MonoBehaviour
 				playerlist = string.Empty;
 				scorelist = string.Empty;
 				for (int everyscore = 0; everyscore < lines.Length-1; everyscore++) {
-					words = lines[everyscore].Split(" " [0]);
+					words = lines[everyscore].Split(' ');
 					numberlist = numberlist+"\n\n"+words[0];
 					playerlist = playerlist+"\n\n"+lines[everyscore].Substring(words[0].Length,lines[everyscore].Length-words[words.Length-1].Length-words[0].Length);
 					playerlist = playerlist.Substring(0,playerlist.Length-1);
@@ -173,10 +168,10 @@ public class GUIScores : MonoBehaviour
 			foreach (Touch touch in Input.touches) {
 				if (touch.phase == TouchPhase.Moved) {
 					textscroll += touch.deltaPosition.y;
-					if (!(textscroll <= linecount*40+10-heightlist)) {
+					if (textscroll > linecount*40+10-heightlist) {
 						textscroll = linecount*40+10-heightlist;
 					}
-					if (!(textscroll >= 0)) {
+					if (textscroll < 0) {
 						textscroll = 0;
 					}
 				}
@@ -270,8 +265,5 @@ public class GUIScores : MonoBehaviour
 		selectionList = GUI.SelectionGrid(new Rect(maxwidth/2-120,maxheight-60,120,60),selectionList,new string[]{ScoresList[0]},1);
 		GUI.skin = skinright;
 		selectionList = (1+GUI.SelectionGrid(new Rect(maxwidth/2,maxheight-60,120,60),selectionList-1,new string[]{ScoresList[1]},1));
-	}
-	public virtual void Main()
-	{
 	}
 }
