@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using System.Runtime.CompilerServices;
 
 [Serializable]
 public class GUINavegation : MonoBehaviour
@@ -12,13 +11,13 @@ public class GUINavegation : MonoBehaviour
 	public float maxwidth;
 	public float maxheight;
 	public string gamebuttontitle;
-	private bool quitting;
+	private bool quitCancelled;
 	
 	public virtual void Start()
 	{
 		StartCoroutine(Analytiks.LogEvent("Load Scene"));
 		if (Application.loadedLevelName == "Game") {
-			Analytiks.@session++;
+			Analytiks.session++;
 			Analytiks.totalsessions++;
 		}
 	}
@@ -85,10 +84,10 @@ public class GUINavegation : MonoBehaviour
 	}
 	public virtual void OnApplicationQuit()
 	{
-		if (quitting) {
+		if (quitCancelled) {
 			return;
 		}
-		quitting = true;
+		quitCancelled = true;
 		Application.CancelQuit();
 		StartCoroutine(Analytiks.LogEvent("Quit Game"));
 		SavePrefs(true);
@@ -110,8 +109,5 @@ public class GUINavegation : MonoBehaviour
 		if (quitting) {
 			Application.Quit();
 		}
-	}
-	public virtual void Main()
-	{
 	}
 }
