@@ -121,10 +121,9 @@ public class CreateGems : MonoBehaviour{
         if (PlayIntroSound.mobile)
         {
         	gemColumns = 8;
-			float c = 10.4f;
 			Vector3 vector = Camera.main.transform.position;
-			vector.x = (c);
-			Camera.main.transform.position = (vector);
+			vector.x = 10.4f;
+			Camera.main.transform.position = vector;
 			Camera.main.orthographicSize = 22;
         }
         
@@ -184,17 +183,15 @@ public class CreateGems : MonoBehaviour{
 
 		if (PlayIntroSound.mobile)
 		{
-			float d = 10.3f;
 			Vector3 vector = fondo.transform.position;
-			vector.x = (d);
-			fondo.transform.position = (vector);
+			vector.x = 10.3f;
+			fondo.transform.position = vector;
 		}
 		else
 		{
-			float d = 13.5f;
 			Vector3 vector = fondo.transform.position;
-			vector.x = (d);
-			fondo.transform.position = (vector);
+			vector.x = 13.5f;
+			fondo.transform.position = vector;
 		}
 
 		if (GUISettingss.glowfx)
@@ -222,7 +219,7 @@ public class CreateGems : MonoBehaviour{
 				NumsArray[xchange,zchange] = gemnum; //populate array
 				MarkedArray[xchange,zchange] = gemnum;
 		
-				((GameObject)GemsArray[xchange,zchange]).gameObject.SetActive(false);
+				GemsArray[xchange,zchange].SetActive(false);
 			}
 		}
 	}
@@ -494,7 +491,7 @@ public class CreateGems : MonoBehaviour{
 							bool second = false;
 							bool third = false;
 							moving = true;
-							if (GemsArray[xchange+1, zchange].gameObject.gameObject && GemsArray[xchange+1, zchange].gameObject.GetComponent("GemController")
+							if (GemsArray[xchange+1, zchange].gameObject && GemsArray[xchange+1, zchange].gameObject.GetComponent("GemController")
 			    					&& (GemsArray[xchange+1,zchange].gameObject.GetComponent("GemController") as GemController).test
 			    					&& (GemsArray[xchange, zchange].gameObject.tag != "QuadBomb") && (GemsArray[xchange+1, zchange].gameObject.tag != "QuadBomb")
 			    					&& (GemsArray[xchange+2, zchange].gameObject.tag != "QuadBomb") && (GemsArray[xchange+3, zchange].gameObject.tag != "QuadBomb"))
@@ -505,7 +502,7 @@ public class CreateGems : MonoBehaviour{
 			    			else if (GemsArray[xchange+1, zchange].gameObject.tag == "QuadBomb")
 			    				second = true;
 			    				
-			    			if (GemsArray[xchange+2, zchange].gameObject.gameObject && GemsArray[xchange+2, zchange].gameObject.GetComponent("GemController")
+			    			if (GemsArray[xchange+2, zchange].gameObject && GemsArray[xchange+2, zchange].gameObject.GetComponent("GemController")
 			    					&& (GemsArray[xchange+2,zchange].gameObject.GetComponent("GemController") as GemController).test
 			    					&& (GemsArray[xchange, zchange].gameObject.tag != "QuadBomb") && (GemsArray[xchange+1, zchange].gameObject.tag != "QuadBomb")
 			    					&& (GemsArray[xchange+2, zchange].gameObject.tag != "QuadBomb") && (GemsArray[xchange+3, zchange].gameObject.tag != "QuadBomb"))
@@ -701,7 +698,7 @@ public class CreateGems : MonoBehaviour{
 							bool second = false;
 							bool third = false;
 							moving = true;
-							if (GemsArray[xchange, zchange+1].gameObject.gameObject && GemsArray[xchange, zchange+1].gameObject.GetComponent("GemController")
+							if (GemsArray[xchange, zchange+1].gameObject && GemsArray[xchange, zchange+1].gameObject.GetComponent("GemController")
 			    						&& (GemsArray[xchange,zchange+1].gameObject.GetComponent("GemController") as GemController).test
 			    						&& (GemsArray[xchange, zchange].gameObject.tag != "QuadBomb") && (GemsArray[xchange, zchange+1].gameObject.tag != "QuadBomb")
 			    						&& (GemsArray[xchange, zchange+2].gameObject.tag != "QuadBomb") && (GemsArray[xchange, zchange+3].gameObject.tag != "QuadBomb"))
@@ -712,7 +709,7 @@ public class CreateGems : MonoBehaviour{
 			    			else if (GemsArray[xchange, zchange+1].gameObject.tag == "QuadBomb")
 			    					second = true;
 			    			else 
-		    				if	(GemsArray[xchange, zchange+2].gameObject.gameObject && GemsArray[xchange, zchange+2].gameObject.GetComponent("GemController")
+		    				if	(GemsArray[xchange, zchange+2].gameObject && GemsArray[xchange, zchange+2].gameObject.GetComponent("GemController")
 			    						&& (GemsArray[xchange,zchange+2].gameObject.GetComponent("GemController") as GemController).test
 			    						&& (GemsArray[xchange, zchange].gameObject.tag != "QuadBomb") && (GemsArray[xchange, zchange+1].gameObject.tag != "QuadBomb")
 			    						&& (GemsArray[xchange, zchange+2].gameObject.tag != "QuadBomb") && (GemsArray[xchange, zchange+3].gameObject.tag != "QuadBomb"))
@@ -901,7 +898,7 @@ public class CreateGems : MonoBehaviour{
 
 					        int gemnum = UnityEngine.Random.Range(0,gemrange); //random prefab
 							GemsArray[xchange, newz] = (GameObject)Instantiate((UnityEngine.Object)Gems[gemnum], new Vector3(xchange*3, 0, newz*3), Quaternion.identity);
-							(GemsArray[xchange, newz] as GameObject).name = "Gem"+xchange+"-"+newz; //name in unity editor		
+							GemsArray[xchange, newz].name = "Gem"+xchange+"-"+newz; //name in unity editor		
 							NumsArray[xchange, newz] = gemnum; //populate array
 							newz++;
 						}
@@ -1158,8 +1155,8 @@ public class CreateGems : MonoBehaviour{
 		    {
 			    if ((NumsArray[xchange,zchange]>=0) && (NumsArray[xchange, zchange] == num))
 			    {
-			    	(GemsArray[xchange,zchange] as GameObject).active = false;
-			    	((GemsArray[xchange,zchange] as GameObject).transform.Find("Diamond FX/Sparks")).gameObject.active = true;
+			    	GemsArray[xchange,zchange].active = false;
+			    	GemsArray[xchange,zchange].transform.Find("Diamond FX/Sparks").gameObject.active = true;
 		    	}
 		    }
 		}
@@ -1336,7 +1333,7 @@ public class CreateGems : MonoBehaviour{
 				if (ScoreScript.points < 0)
 					ScoreScript.points = 0;
 				
-				myhalo = (Light)(GemsArray[movex, movey] as GameObject).gameObject.GetComponent(typeof(Light));
+				myhalo = (Light)GemsArray[movex, movey].GetComponent(typeof(Light));
 				myhalo.enabled = true;
 				hinted = true;
 			}
